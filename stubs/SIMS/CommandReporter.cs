@@ -8,7 +8,7 @@ using System.Xml.Linq;
 namespace SIMS {
     static class CommandReporter {
         internal static string dataFolder {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(CommandReporter).Assembly.Location), "StandInSchool"); }
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StandInSchool"); }
         }
 
         static int Main(string[] args) {
