@@ -20,14 +20,22 @@ namespace GalneTor.Tests {
 
         public void start(string options = "") {
             stop();
+            lock (output) output.Clear();
             process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + options) { UseShellExecute = false, RedirectStandardOutput = true });
             process.OutputDataReceived += (s, e) => { lock (output) output.Add(e.Data); };
             process.BeginOutputReadLine();
-            for (int i = 0; i < 100 && !printed("listening"); i++) Thread.Sleep(100);
+            printed("listening");
         }
 
+        /// <summary>Waits up to ten seconds for the service to print the text.</summary>
         public bool printed(string text) {
-            lock (output) return output.Exists(line => line != null && line.Contains(text));
+            for (int i = 0; i < 100; i++) {
+                lock (output) {
+                    if (output.Exists(line => line != null && line.Contains(text))) return true;
+                }
+                Thread.Sleep(100);
+            }
+            return false;
         }
 
         public void stop() {
