@@ -24,6 +24,13 @@ namespace GalneTor {
         internal List<Class> classesToSend = new List<Class>();
         internal List<Group> groupsToSend = new List<Group>();
 
+        static Main() {
+            // Calls to the booking service run on the UI thread and block it; with no
+            // synchronization context there, Mono's web client does not wait on that thread to
+            // finish a call.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+        }
+
         public Main(string[] args) {
             InitializeComponent();
             importDataFromFile = args.Any(a => a.Equals("/file", StringComparison.OrdinalIgnoreCase));
