@@ -394,6 +394,7 @@ namespace GalneTor {
             this.buttonUpload.Name = "buttonUpload";
             this.buttonUpload.Size = new System.Drawing.Size(100, 27);
             this.buttonUpload.Text = "Upload";
+            this.buttonUpload.Enabled = false;
             this.buttonUpload.Click += new System.EventHandler(this.buttonUpload_Click);
             // textResults
             this.textResults.Location = new System.Drawing.Point(125, 290);

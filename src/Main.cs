@@ -272,6 +272,7 @@ namespace GalneTor {
                 subject = a.subject
             }).ToList());
             labelAppointmentsWarning.Visible = appointments.Count > 0;
+            buttonUpload.Enabled = true;
         }
 
         private static string summaryLine(string what, int toSend, int held, int lost) {
