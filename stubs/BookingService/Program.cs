@@ -113,9 +113,6 @@ namespace BookingService {
                 response.Close();
                 return;
             }
-            // Mono's HTTP client may reuse a connection that the listener has closed after 15 idle
-            // seconds, so a connection is closed after each answer past the credentials challenge.
-            response.KeepAlive = false;
             byte[] answer;
             if (!knownAccount(authorization)) {
                 response.StatusCode = 500;
