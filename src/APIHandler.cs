@@ -354,7 +354,7 @@ namespace GalneTor
             {
                 // The channel that threw is aborted, because it may be faulted and unusable for
                 // the retry.
-                localClient.Abort();
+                localClient?.Abort();
                 try
                 {
                     localClient = getClient();
@@ -373,7 +373,7 @@ namespace GalneTor
                 catch(Exception ex)
                 {
                     Main.logEntry((ex.InnerException != null?ex.InnerException.Message:ex.Message));
-                    localClient.Abort();
+                    localClient?.Abort();
                     try
                     {
                         localClient = getClient();
@@ -409,7 +409,7 @@ namespace GalneTor
             }
             catch (Exception e)
             {
-                localClient.Abort();
+                localClient?.Abort();
                 try
                 {
                     localClient = getClient();
@@ -428,7 +428,7 @@ namespace GalneTor
                 catch (Exception ex)
                 {
                     Main.logEntry((ex.InnerException != null ? ex.InnerException.Message : ex.Message));
-                    localClient.Abort();
+                    localClient?.Abort();
                     try
                     {
                         localClient = getClient();
@@ -551,7 +551,7 @@ namespace GalneTor
             }
             catch (Exception e)
             {
-                localClient.Abort();
+                localClient?.Abort();
                 try
                 {
                     localClient = getClient();
@@ -570,7 +570,7 @@ namespace GalneTor
                 catch (Exception ex)
                 {
                     Main.logEntry((ex.InnerException != null ? ex.InnerException.Message : ex.Message));
-                    localClient.Abort();
+                    localClient?.Abort();
                     try
                     {
                         localClient = getClient();
@@ -607,7 +607,7 @@ namespace GalneTor
             }
             catch (Exception e)
             {
-                localClient.Abort();
+                localClient?.Abort();
                 try
                 {
                     localClient = getClient();
@@ -627,7 +627,7 @@ namespace GalneTor
                 catch (Exception ex)
                 {
                     Main.logEntry((ex.InnerException != null ? ex.InnerException.Message : ex.Message));
-                    localClient.Abort();
+                    localClient?.Abort();
                     try
                     {
                         localClient = getClient();
@@ -663,7 +663,7 @@ namespace GalneTor
             }
             catch (Exception e)
             {
-                localClient.Abort();
+                localClient?.Abort();
                 try
                 {
                     localClient = getClient();
@@ -682,7 +682,7 @@ namespace GalneTor
                 catch (Exception ex)
                 {
                     Main.logEntry((ex.InnerException != null ? ex.InnerException.Message : ex.Message));
-                    localClient.Abort();
+                    localClient?.Abort();
                     try
                     {
                         localClient = getClient();

@@ -38,7 +38,7 @@ namespace GalneTor {
             XDocument settingsXML = null;
             try {
                 settingsXML = XDocument.Load(SettingsFile);
-            } catch (IOException) { }
+            } catch (IOException) { } catch (System.Xml.XmlException) { }
             if (settingsXML != null) {
                 LoadSettings(settingsXML);
             }
@@ -145,7 +145,9 @@ namespace GalneTor {
             );
             try {
                 doc.Save(SettingsFile);
-            } catch (IOException) { }
+            } catch (IOException e) {
+                Main.logEntry("Error saving settings: " + e.Message);
+            }
         }
 
         private static string SettingsFile {

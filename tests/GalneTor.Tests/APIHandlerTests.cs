@@ -49,6 +49,11 @@ namespace GalneTor.Tests {
             Assert.Equal(1, APIHandler.contacts.Single().priority);
             Assert.Equal(GroupType.Registration, APIHandler.classes[2].groupType);
             Assert.Equal(2, APIHandler.getClassCount());
+
+            // With no system name there is no client, and each upload fails instead of throwing.
+            APIHandler.APIsysname = null;
+            Assert.Equal(new[] { false, false, false, false, false }, new[] { APIHandler.sendStudents(new List<Student>()), APIHandler.sendTeachers(new List<Teacher>()),
+                APIHandler.sendContacts(new List<Contact>()), APIHandler.sendClasses(new List<Class>()), APIHandler.sendGroups(new List<Group>()) });
         }
 
         [Fact]

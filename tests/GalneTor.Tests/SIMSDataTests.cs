@@ -52,6 +52,10 @@ namespace GalneTor.Tests {
             Assert.True(Settings.transferRooms && Settings.includeCourtOrder && !Settings.importParents);
             Assert.Equal(1, Settings.namesIndex);
             Assert.Equal("", Settings.ToInsecureString(Settings.DecryptString("not a secret")));
+            // A file cut short by an interrupted save leaves the defaults.
+            File.WriteAllText(School.settingsFile, "<settings><namesIndex>1");
+            Settings.LoadSettings();
+            Assert.Equal(0, Settings.namesIndex);
             File.Delete(School.settingsFile);
         }
 
