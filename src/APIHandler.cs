@@ -37,7 +37,7 @@ namespace GalneTor
             get;
             set;
         }
-        public static List<global::GalneTor.PESmisAPI.Class> classes
+        public static List<Class> classes
         {
             get;
             set;
@@ -166,17 +166,17 @@ namespace GalneTor
             //Open a new connection
             if (APIsysname != null)
             {
-                PESmisClient testClient = new PESmisClient();
-                testClient.ClientCredentials.UserName.UserName = APIsysname;
-                testClient.ClientCredentials.UserName.Password = APIkey;
+                PESmisClient newClient = new PESmisClient();
+                newClient.ClientCredentials.UserName.UserName = APIsysname;
+                newClient.ClientCredentials.UserName.Password = APIkey;
                 try
                 {
                     // The channel is opened explicitly so that bad credentials or an unreachable
                     // server show up here, before any service call is made.
-                    testClient.Open();
+                    newClient.Open();
 
                     //If positive save the connection we have opened
-                    client = testClient;
+                    client = newClient;
                 }
                 catch (Exception ex)
                 {
@@ -350,7 +350,7 @@ namespace GalneTor
                     localClient.sendMessage("Error sending students - result was '" + result + "'");
                 }
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 // The channel that threw is aborted, because it may be faulted and unusable for
                 // the retry.
@@ -407,7 +407,7 @@ namespace GalneTor
                     localClient.sendMessage("Error sending contacts - result was '" + result + "'");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 localClient?.Abort();
                 try
@@ -482,7 +482,7 @@ namespace GalneTor
         {
 
             PESmisClient localClient = getClient();
-            classes = new List<global::GalneTor.PESmisAPI.Class>();
+            classes = new List<Class>();
             try
             {
                 // Unlike the other fetches, classes are not filtered by externalID.
@@ -500,17 +500,17 @@ namespace GalneTor
         public static int getClassCount()
         {
             // This returns 0 on failure, which looks the same as a school with no classes.
-            int classes = 0;
+            int classCount = 0;
             PESmisClient localClient = getClient();
             try
             {
-                classes = localClient.GetClassCount();
+                classCount = localClient.GetClassCount();
             }
             catch (Exception e)
             {
                 Main.logEntry((e.InnerException != null ? e.InnerException.Message : e.Message));
             }
-            return classes;
+            return classCount;
         }
 
         public static bool getParentImportNotAdvised()
@@ -549,7 +549,7 @@ namespace GalneTor
                     localClient.sendMessage("Error sending teachers - result was '" + result + "'");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 localClient?.Abort();
                 try
@@ -605,7 +605,7 @@ namespace GalneTor
                     localClient.sendMessage("Error sending classes - result was '" + result + "'");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 localClient?.Abort();
                 try
@@ -661,7 +661,7 @@ namespace GalneTor
                     localClient.sendMessage("Error sending groups - result was '" + result + "'");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 localClient?.Abort();
                 try
