@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using SIMS.Processes;
-using BrowseUserDefinedGroups = SIMS.Processes.BrowseUserDefinedGroups;
 using Entities = SIMS.Entities;
 
 namespace GalneTor {
@@ -221,7 +220,7 @@ namespace GalneTor {
                 return false;
             }
             _students = new List<Student>();
-            IEnumerable<Student> ss = doc.Descendants("Record")
+            IEnumerable<Student> loadedStudents = doc.Descendants("Record")
                 .Where(e => e.Element("studentID") != null
                 && e.Element("studentForename") != null
                 && e.Element("studentSurname") != null
@@ -247,7 +246,7 @@ namespace GalneTor {
                     dob = e.Element("studentDOB") != null ? DateTimeOffset.Parse(e.Element("studentDOB").Value).DateTime : (DateTime?)null,
                     studentRoll = e.Element("studentStatus") == null ? StudentRoll.OnRoll : Student.getStudentRoll( (string)e.Element("studentStatus"), (string)e.Element("enrollmentStatus") )
                 });
-            _students.AddRange(ss);
+            _students.AddRange(loadedStudents);
 
             // All four year lists are rebuilt on every load, even when no students are found, so
             // stale year selections never survive a reload.
@@ -311,7 +310,7 @@ namespace GalneTor {
                 return false;
             }
             _contacts = new List<Contact>();
-            IEnumerable<Contact> cs = doc.Descendants("Record")
+            IEnumerable<Contact> loadedContacts = doc.Descendants("Record")
                 .Where(e => e.Element("studentID") != null && !string.IsNullOrWhiteSpace(e.Element("studentID").Value) && e.Element("contactID") != null && e.Element("contactTitle") != null && e.Element("contactSurname") != null && e.Element("contactRelationship") != null)
                 .Select(e => new Contact() {
                     title = (string)e.Element("contactTitle"),
@@ -322,12 +321,12 @@ namespace GalneTor {
                     relationship = (string)e.Element("contactRelationship"),
                     externalID = e.Element("contactID").Value,
                     studentExternalID = e.Element("studentID").Value,
-                    parentalResponsibility = (string.IsNullOrWhiteSpace((string)e.Element("parentalResponsibility")) ? 0 : e.Element("parentalResponsibility").Value.ToUpper().StartsWith("T") ? 1 : 0) != 0,
+                    parentalResponsibility = !string.IsNullOrWhiteSpace((string)e.Element("parentalResponsibility")) && e.Element("parentalResponsibility").Value.ToUpper().StartsWith("T"),
                     selected = (string)e.Element("contactPriority") == "1",
                     courtOrder = (string.IsNullOrWhiteSpace((string)e.Element("contactCourtOrder")) ? "F" : e.Element("contactCourtOrder").Value).StartsWith("T"),
                     simsPersonExternalId =  e.Element("contactExternalID")?.Value
                 });
-            _contacts.AddRange( cs);
+            _contacts.AddRange( loadedContacts);
 
             contactsXML = "";
             try {
@@ -358,7 +357,7 @@ namespace GalneTor {
                 // are already stored.
                 return true;
             }
-            IEnumerable<Contact> cspa = doc.Descendants("Record")
+            IEnumerable<Contact> preAdmissionContacts = doc.Descendants("Record")
                 .Where(e => e.Element("studentID") != null && !string.IsNullOrWhiteSpace(e.Element("studentID").Value) && e.Element("contactID") != null && e.Element("contactTitle") != null && e.Element("contactSurname") != null && e.Element("contactRelationship") != null)
                 .Select(e => new Contact() {
                     title = (string)e.Element("contactTitle"),
@@ -369,14 +368,14 @@ namespace GalneTor {
                     relationship = (string)e.Element("contactRelationship"),
                     externalID = e.Element("contactID").Value,
                     studentExternalID = e.Element("studentID").Value,
-                    parentalResponsibility = (string.IsNullOrWhiteSpace((string)e.Element("parentalResponsibility")) ? 0 : e.Element("parentalResponsibility").Value.ToUpper().StartsWith("T") ? 1 : 0) != 0,
+                    parentalResponsibility = !string.IsNullOrWhiteSpace((string)e.Element("parentalResponsibility")) && e.Element("parentalResponsibility").Value.ToUpper().StartsWith("T"),
                     selected = (string)e.Element("contactPriority") == "1",
                     courtOrder = (string.IsNullOrWhiteSpace((string)e.Element("contactCourtOrder")) ? "F" : e.Element("contactCourtOrder").Value).StartsWith("T"),
                     simsPersonExternalId = e.Element("contactExternalID")?.Value
                 });
             // Pre-admission contacts are appended without de-duplication, so a contact present in
             // both reports appears twice.
-            _contacts.AddRange(cspa);
+            _contacts.AddRange(preAdmissionContacts);
             return true;
         }
 
@@ -447,20 +446,20 @@ namespace GalneTor {
                 return false;
             }
 
-            var cc = (doc.Descendants("Record")
+            var loadedClasses = (doc.Descendants("Record")
                 .Where(e => e.Element("classID") != null && e.Element("teacherID") != null && e.Element("studentID") != null && e.Element("classSubject") != null && e.Element("className") != null && (e.Element("teacherEndDate") == null || ((DateTime)e.Element("teacherStartDate")).Date <= effectiveDate.Date && ((DateTime)e.Element("teacherEndDate")).Date >= effectiveDate.Date))
                 .Select(e => new Class() {
                     studentExternalID = e.Element("studentID").Value,
-                    subject = e.Element("classSubject").Value.ToString(),
+                    subject = e.Element("classSubject").Value,
                     teacherExternalID = e.Element("teacherID").Value,
                     externalID = int.Parse(e.Element("classID").Value),
-                    className = e.Element("className").Value.ToString(),
+                    className = e.Element("className").Value,
                     groupType = GroupType.Class,
-                    mainTeacher = e.Element("mainTeacher").Value.ToString().ToUpper() == "T",
+                    mainTeacher = e.Element("mainTeacher").Value.ToUpper() == "T",
                     selected = true
                 }));
             classesAllStaff = new List<Class>();
-            classesAllStaff.AddRange(cc);
+            classesAllStaff.AddRange(loadedClasses);
             // ClassComparer decides which rows count as duplicates, for example the same class
             // reached through more than one report row.
             classesAllStaff = classesAllStaff.Distinct(new ClassComparer()).ToList(); // ensure only distinct values
@@ -511,36 +510,36 @@ namespace GalneTor {
                 return false;
             }
 
-            var rr = (doc.Descendants("Record")
+            var registrationGroups = (doc.Descendants("Record")
                 .Where(e => e.Element("groupID") != null && e.Element("teacherID") != null && e.Element("studentID") != null && e.Element("groupName") != null && (string)e.Element("groupType") == "Registration Group")
                 .Select(e => new Class() {
                     studentExternalID = e.Element("studentID").Value,
-                    subject = e.Element("groupName").Value.ToString().StartsWith("Class") ? e.Element("groupName").Value.ToString() : "Class " + e.Element("groupName").Value.ToString(),
+                    subject = e.Element("groupName").Value.StartsWith("Class") ? e.Element("groupName").Value : "Class " + e.Element("groupName").Value,
                     teacherExternalID = e.Element("teacherID").Value,
                     externalID = int.Parse(e.Element("groupID").Value),
-                    className = e.Element("groupName").Value.ToString(),
+                    className = e.Element("groupName").Value,
                     groupType = simsToCALROLIAGroupType[(string)e.Element("groupType")],
-                    mainTeacher = e.Element("teacherRole").Value.ToString().ToUpper() == "REGISTRATION TUTOR",
+                    mainTeacher = e.Element("teacherRole").Value.ToUpper() == "REGISTRATION TUTOR",
                     selected = true
                 }));
             // Registration, year and house rows are appended to the list built by loadClasses.
             // loadClasses must therefore run first, because otherwise this list is null and the
             // call throws.
-            classesAllStaff.AddRange(rr);
+            classesAllStaff.AddRange(registrationGroups);
 
-            var yy = (doc.Descendants("Record")
+            var yearAndHouseGroups = (doc.Descendants("Record")
                 .Where(e => e.Element("groupID") != null && e.Element("teacherID") != null && e.Element("studentID") != null && e.Element("groupName") != null && ((string)e.Element("groupType") == "Year Group" || (string)e.Element("groupType") == "House"))
                 .Select(e => new Class() {
                     studentExternalID = e.Element("studentID").Value,
-                    subject = e.Element("groupName").Value.ToString(),
+                    subject = e.Element("groupName").Value,
                     teacherExternalID = e.Element("teacherID").Value,
                     externalID = int.Parse(e.Element("groupID").Value),
-                    className = e.Element("groupName").Value.ToString(),
+                    className = e.Element("groupName").Value,
                     groupType = simsToCALROLIAGroupType[(string)e.Element("groupType")],
-                    mainTeacher = e.Element("teacherRole").Value.ToString().ToUpper().StartsWith("HEAD"),
+                    mainTeacher = e.Element("teacherRole").Value.ToUpper().StartsWith("HEAD"),
                     selected = true
                 }));
-            classesAllStaff.AddRange(yy);
+            classesAllStaff.AddRange(yearAndHouseGroups);
 
 
             var assessmentGroups = (doc.Descendants("Record")
@@ -550,9 +549,9 @@ namespace GalneTor {
                     subject = e.Element("groupName").Value,
                     teacherExternalID = e.Element("teacherID").Value,
                     externalID = int.Parse(e.Element("groupID").Value),
-                    className = e.Element("groupName").Value.ToString(),
+                    className = e.Element("groupName").Value,
                     groupType = simsToCALROLIAGroupType[(string)e.Element("groupType")],
-                    mainTeacher = e.Element("teacherRole").Value.ToString().ToUpper().StartsWith("MAIN"),
+                    mainTeacher = e.Element("teacherRole").Value.ToUpper().StartsWith("MAIN"),
                     selected = true
                 }));
 
@@ -563,7 +562,7 @@ namespace GalneTor {
             // Curriculum groups become Group entries, not Class entries, and need no teacherID.
             // Outside the named system, only short names are kept: five characters or fewer, with
             // at least one letter and no "/". Example: "10X1" is kept, while "10X/Ma1" is dropped.
-            var tt = (doc.Descendants("Record")
+            var curriculumGroups = (doc.Descendants("Record")
                 .Where(e => e.Element("groupID") != null && e.Element("studentID") != null && e.Element("groupName") != null && (string)e.Element("groupType") == "Curriculum Group" &&
                           (
                              APIHandler.APIsysname == "talsavel" ||
@@ -577,19 +576,19 @@ namespace GalneTor {
                 .Select(e => new Group() {
                     studentExternalID = e.Element("studentID").Value,
                     externalID = int.Parse(e.Element("groupID").Value),
-                    name = e.Element("groupName").Value.ToString(),
+                    name = e.Element("groupName").Value,
                     groupType = simsToCALROLIAGroupType[(string)e.Element("groupType")]
                 }));
 
             groups = new List<Group>();
-            groups.AddRange(tt);
+            groups.AddRange(curriculumGroups);
 
-            SIMS.Processes.BrowseUserDefinedGroups sics = new BrowseUserDefinedGroups();  
+            BrowseUserDefinedGroups browseUDG = new BrowseUserDefinedGroups();  
             var maintainUDG = new MaintainUserDefinedGroup();                             
             // Empty arguments are passed so that every user-defined group is browsed. Inactive
             // groups are then skipped below.
-            sics.Browse("", "", "");
-            foreach (Entities.UserDefinedGroupSummary grp in sics.UserDefinedGroupSummaries) {
+            browseUDG.Browse("", "", "");
+            foreach (Entities.UserDefinedGroupSummary grp in browseUDG.UserDefinedGroupSummaries) {
                 var dbg = "";
 
                 if (debugMode) {
