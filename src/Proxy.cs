@@ -105,9 +105,9 @@ namespace GalneTor
                     {
                         // The plain-HTTP site is probed only to log whether the service endpoint
                         // alone is unreachable; its own failure is ignored.
-                        using (HttpWebResponse test2 = (HttpWebResponse)WebRequest.Create("http://www.bookings.example/").GetResponse())
+                        using (HttpWebResponse wwwResponse = (HttpWebResponse)WebRequest.Create("http://www.bookings.example/").GetResponse())
                         {
-                            if (HttpStatusCode.OK == test2.StatusCode) Main.logEntry("Couldn't connect to https://api.bookings.example/PESmis.svc (status code " + response.StatusCode + ") but could connect to http://www.bookings.example/");
+                            if (HttpStatusCode.OK == wwwResponse.StatusCode) Main.logEntry("Couldn't connect to https://api.bookings.example/PESmis.svc (status code " + response.StatusCode + ") but could connect to http://www.bookings.example/");
                         }
                     }
                     catch (WebException)
@@ -120,9 +120,9 @@ namespace GalneTor
             {
                 try
                 {
-                    using (HttpWebResponse test2 = (HttpWebResponse)WebRequest.Create("http://www.bookings.example/").GetResponse())
+                    using (HttpWebResponse wwwResponse = (HttpWebResponse)WebRequest.Create("http://www.bookings.example/").GetResponse())
                     {
-                        if (HttpStatusCode.OK == test2.StatusCode) Main.logEntry("Couldn't connect to https://api.bookings.example/PESmis.svc (exception " + e.Message + ") but could connect to http://www.bookings.example/");
+                        if (HttpStatusCode.OK == wwwResponse.StatusCode) Main.logEntry("Couldn't connect to https://api.bookings.example/PESmis.svc (exception " + e.Message + ") but could connect to http://www.bookings.example/");
                     }
                 }
                 catch (WebException)
